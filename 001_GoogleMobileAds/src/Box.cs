@@ -21,7 +21,7 @@ public class Box : MonoBehaviour {
 
     void Awake() {
         mAudio = GetComponent<AudioSource>();
-        mPlayerTransform = GameObject.FindGameObjectWithTag("Player").GetComponent<Transform>();
+        mPlayerTransform = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>().AgentTrans;
         mCamFollow = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<CameraFollow>();
         mRenderer = GetComponent<Renderer>();
         mCollider = GetComponent<Collider2D>();

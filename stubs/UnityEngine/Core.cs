@@ -11,14 +11,25 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        private string mName;
         internal bool destroyed;
+
+        /// <summary>A component's name is its object's.</summary>
+        public string name
+        {
+            get => this is Component c ? c.gameObject.name : mName;
+            set { if (this is Component c) c.gameObject.name = value; else mName = value; }
+        }
 
         public static implicit operator bool(Object o) => o != null && !o.destroyed;
 
         /// <summary>Removed at the end of the frame, or after that many scaled seconds.</summary>
         public static void Destroy(Object obj, float seconds = 0) => PlayerLoop.Destroy(obj, seconds);
         public static void DestroyImmediate(Object obj) => PlayerLoop.DestroyNow(obj);
+        /// <summary>The components of that type on active objects, in the order the objects were made.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Component =>
+            GameObject.All.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+
         public static void DontDestroyOnLoad(Object obj) => ((obj as Component)?.gameObject ?? (GameObject)obj).kept = true;
 
         /// <summary>Copies a GameObject with its components, their fields and its children; the copy
