@@ -69,8 +69,11 @@ public class AgentController : MonoBehaviour {
             mJump = true;
         }
 
-        //kecepatan horizontal karakter karena keyboard
-        mMoveHorizontal = Input.GetAxis("Horizontal");
+        //kecepatan horizontal karakter karena keyboard; while no key is held, the speed that
+        //GuiManager.ButtonUpdate set this frame from the on-screen buttons stays
+        float axis = Input.GetAxis("Horizontal");
+        if (axis != 0)
+            mMoveHorizontal = axis;
 
         //parameter jika ada tempat kecepatan horizontal diatur
         if (transform.position.y > 1.0f) {
