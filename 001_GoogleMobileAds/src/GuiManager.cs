@@ -236,7 +236,6 @@ public class GuiManager : MonoBehaviour {
 
         // Right wins when both are pressed, since it is checked last and clears left.
         if (LeftButtonPointer.Pressed) {
-            RightButtonPointer.Pressed = false;
             GameMan.Agent.SetHorizontalSpeed(-1);
         }
 
