@@ -173,9 +173,10 @@ public class TowerGen : MonoBehaviour
             {
                 // Segments are placed by their center, half a tile per tile from the left edge.
                 Instantiate(mFloorMap[maxLeft], mCurrentFloor + new Vector3(mHalfTileWidth * maxLeft), Quaternion.identity);
-                // pos moves past the left segment and the hole to where the right segment starts.
-                pos += new Vector3(mTileWidth * (maxLeft + holeSize));
             }
+
+            // pos moves past the left segment and the hole to where the right segment starts.
+            pos += new Vector3(mTileWidth * (maxLeft + holeSize));
 
             if (maxRight > 0)
             {
