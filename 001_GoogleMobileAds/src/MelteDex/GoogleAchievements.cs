@@ -81,7 +81,7 @@ namespace MelteDex
 				UnityEngine.Social.ReportProgress("ACHIEVEMENT_ID_FLASH",100,null);
 				break;
 			case AchievementType.GodLike:
-				UnityEngine.Social.ReportProgress("ACHIEVEMENT_ID_GOD_LIKE",100,null);
+				UnityEngine.Social.ReportProgress(GoogleplayConstants.achievement_god_speed,100,null);
 				break;
 			// Types without a case are ignored.
 			default:
@@ -138,7 +138,7 @@ namespace MelteDex
 			if (UnityEngine.Social.localUser.authenticated)
 			{
 				// Sends the raw tenths value, not whole meters.
-				UnityEngine.Social.ReportScore(score, "LEADERBOARD_ID", null);
+				UnityEngine.Social.ReportScore(score, GoogleplayConstants.leaderboard_leaderboard_of_best_runners, null);
 			}
 		}
 		public void UpdateAchievements()
