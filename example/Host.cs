@@ -35,11 +35,9 @@ public class Host
         for (int i = 0; i < count && !Application.QuitRequested; i++) PlayerLoop.RunFrame();
     }
 
-    /// <summary>Runs one typed command and returns the status line, or null for a skipped line.</summary>
+    /// <summary>Runs one typed command and returns the status line.</summary>
     public string Do(string line)
     {
-        line = line.Trim();
-        if (line.Length == 0 || line.StartsWith("#")) return null;
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         int count = words.Length > 1 && int.TryParse(words.Last(), out var n) ? n : 1;
         switch (words[0])

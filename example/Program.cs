@@ -14,8 +14,10 @@ public static class Program
         string line;
         while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
         {
-            var status = host.Do(line);
-            if (status != null) Console.WriteLine("> " + line.Trim() + "\n" + status);
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            Console.WriteLine("> " + line);
+            Console.WriteLine(host.Do(line));
         }
         return 0;
     }

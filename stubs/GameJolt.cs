@@ -79,9 +79,9 @@ namespace GameJolt.API
         public static void Unlock(int id, Action<bool> callback)
         {
             bool signedIn = MonoSingleton<Manager>.Instance.CurrentUser != null;
-            if (signedIn && !Unlocked.Contains(id))
+            if (signedIn)
             {
-                Unlocked.Add(id);
+                if (!Unlocked.Contains(id)) Unlocked.Add(id);
                 UnityEngine.Debug.Log("Game Jolt: trophy " + id + " unlocked");
             }
             callback?.Invoke(signedIn);
