@@ -273,7 +273,7 @@ public static class Scene
         Weather.AgentTrans = agent;
         Weather.CloudShiftFactor = 0.2f;
         Weather.Clouds = Make("Clouds", sky.transform).transform;
-        Make("Tornado", Weather.Clouds, typeof(SpriteRenderer), typeof(RotateTornado));
+        Make("Tornado", Weather.Clouds, typeof(SpriteRenderer), typeof(RotateTornado)).transform.localPosition = new Vector3(-1.5f, 3);
         Make("Moon", sky.transform, typeof(SpriteRenderer), typeof(RotateObject)).transform.localPosition = new Vector3(1.5f, 3);
         Make("Bird", sky.transform, typeof(SpriteRenderer), typeof(TranslateObject)).transform.localPosition = new Vector3(0, 2);
         Weather.Lightning = Make("Lightning", sky.transform, typeof(Light), typeof(FadeLight));

@@ -53,7 +53,7 @@ public class AchievementTests
         var host = Play.Start(3);
         host.Do("click SignIn");
         host.Do("key Return");
-        Scene.Agent.transform.position = new Vector3(2.6f, -12.34f);
+        Play.Place(2.6f, -12.34f);
         host.Frames(1);
         Assert.True(Scene.Agent.IsDead);
         Scores.Get(scores => Assert.Contains(scores, s => s.Value == 123 && s.Text == "12.3 meters"), Table, 50, false);

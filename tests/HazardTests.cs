@@ -12,7 +12,7 @@ public class HazardTests
     {
         var host = Play.Start(3);
         host.Do("key Return");
-        Scene.Agent.transform.position = new Vector3(-0.4f, 0.3f);
+        Play.Place(-0.4f, 0.3f);
         foreach (var box in Object.FindObjectsOfType<Box>()) Object.DestroyImmediate(box.gameObject);
         foreach (var crystal in Object.FindObjectsOfType<Crystal>()) Object.DestroyImmediate(crystal.gameObject);
         host.Frames(10);
@@ -217,20 +217,20 @@ public class HazardTests
         var weather = Scene.Weather;
         var sky = weather.GetComponent<Camera>();
         var start = new Color(0.4f, 0.6f, 0.9f);
-        Scene.Agent.transform.position = new Vector3(-0.4f, -10.3f);
+        Play.Place(-0.4f, -10.3f);
         host.Frames(1);
         Assert.Equal(0.2f * 10.6f, weather.Clouds.localPosition.y, 2);
         Assert.Equal(start.b * (1 - 2.12f / 28), sky.backgroundColor.b, 2);
         Assert.False(weather.Lightning.activeSelf);
 
-        Scene.Agent.transform.position = new Vector3(-0.4f, -49.6f);
+        Play.Place(-0.4f, -49.6f);
         host.Frames(1);
         Assert.False(weather.Lightning.activeSelf);
-        Scene.Agent.transform.position = new Vector3(-0.4f, -50.3f);
+        Play.Place(-0.4f, -50.3f);
         host.Frames(1);
         Assert.True(weather.Lightning.activeSelf);
         var clouds = weather.Clouds.localPosition.y;
-        Scene.Agent.transform.position = new Vector3(-0.4f, -80f);
+        Play.Place(-0.4f, -80f);
         host.Frames(1);
         Assert.Equal(clouds, weather.Clouds.localPosition.y);
     }

@@ -29,6 +29,13 @@ public static class Play
         return host;
     }
 
+    /// <summary>Puts the runner there, at rest.</summary>
+    public static void Place(float x, float y)
+    {
+        Scene.Agent.transform.position = new Vector3(x, y);
+        Scene.Agent.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
+    }
+
     /// <summary>Runs frames until the condition holds, failing after the given number.</summary>
     public static void Until(Host host, Func<bool> condition, int frames = 1000)
     {

@@ -8,36 +8,29 @@ public class RoundTests
 {
     private const float Tile = Scene.TileWidth;
 
-    /// <summary>Each floor line's y with the widths (in tiles) of its hole, left to right: holes
-    /// are the gaps between its segments and the tower's edges.</summary>
-    private static SortedDictionary<float, List<int>> Holes()
+    /// <summary>Each floor line's y, top down, with its holes as (first tile, width in tiles): the
+    /// gaps between its segments and the tower's edges.</summary>
+    private static SortedDictionary<float, List<(int at, int width)>> Holes()
     {
-        var result = new SortedDictionary<float, List<int>>(Comparer<float>.Create((a, b) => b.CompareTo(a)));
+        var result = new SortedDictionary<float, List<(int, int)>>(Comparer<float>.Create((a, b) => b.CompareTo(a)));
         float left = Scene.Tower.StartPos.position.x;
         foreach (var line in UnityEngine.Object.FindObjectsOfType<BoxCollider2D>().Where(b => b.name.StartsWith("Floor_"))
                      .GroupBy(b => (float)Math.Round(b.transform.position.y, 2)))
         {
-            var holes = new List<int>();
+            result[line.Key] = new List<(int, int)>();
             float at = left;
             foreach (var s in line.OrderBy(b => b.transform.position.x).Append(null))
             {
                 float from = s == null ? left + Scene.FloorSize : s.transform.position.x - s.size.x / 2;
-                if (from - at > 0.01f) holes.Add((int)Math.Round((from - at) / Tile));
+                if (from - at > 0.01f) result[line.Key].Add(((int)Math.Round((at - left) / Tile), (int)Math.Round((from - at) / Tile)));
                 if (s != null) at = from + s.size.x;
             }
-            result[line.Key] = holes;
         }
         return result;
     }
 
     private static List<GameObject> Obstacles() =>
         (List<GameObject>)typeof(TowerGen).GetField("mCreatedObstacles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Scene.Tower);
-
-    private static void Place(float x, float y)
-    {
-        Scene.Agent.transform.position = new Vector3(x, y);
-        Scene.Agent.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
-    }
 
     private static int Count(string sound) => AudioSource.Played.Count(s => s == sound);
 
@@ -76,7 +69,7 @@ public class RoundTests
         Assert.Equal(10, holes.Count);
         Assert.Equal(new[] { 0f, -1.02f, -2.04f }, holes.Keys.Take(3));
         Assert.All(holes.Values, h => Assert.Single(h));
-        Assert.Equal(new[] { 4 }.Concat(Enumerable.Repeat(10, 9)), holes.Values.Select(h => h[0]));
+        Assert.Equal(new[] { 4 }.Concat(Enumerable.Repeat(10, 9)), holes.Values.Select(h => h[0].width));
         Assert.Equal(20, UnityEngine.Object.FindObjectsOfType<BoxCollider2D>().Count(b => b.name == "SideWall(Clone)"));
         Assert.Equal(10, Obstacles().Count);
 
@@ -84,18 +77,18 @@ public class RoundTests
         // new, one tile narrower, hole.
         while (Holes().Count < 100)
         {
-            Place(0, Holes().Keys.Last() + 3);
+            Play.Place(0, Holes().Keys.Last() + 3);
             host.Frames(1);
         }
-        var sizes = Holes().Values.Select(h => Assert.Single(h)).ToList();
+        var all = Holes().Values.Select(h => Assert.Single(h)).ToList();
+        var sizes = all.Select(h => h.width).ToList();
         Assert.Equal(new[] { 10, 9, 8, 7, 6, 5, 4 }, sizes.Skip(1).Distinct());
         Assert.Equal(9, sizes.Count(s => s == 9));
         Assert.Equal(8, sizes.Count(s => s == 8));
         Assert.Equal(sizes.Count, Obstacles().Count);
 
-        // The hole may sit at either edge.
-        var all = Holes();
-        Assert.Contains(all, line => UnityEngine.Object.FindObjectsOfType<BoxCollider2D>().Where(b => b.name.StartsWith("Floor_") && Math.Abs(b.transform.position.y - line.Key) < 0.01f).Min(b => b.transform.position.x - b.size.x / 2) > Scene.Tower.StartPos.position.x + 0.01f);
+        Assert.Contains(all, h => h.at == 0); // the hole may sit at either edge
+        Assert.Contains(all, h => h.at + h.width == 38);
 
         // The background changes every 25 floors and stays on the last one.
         var backs = UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.name.StartsWith("FloorBack_"))
@@ -116,10 +109,10 @@ public class RoundTests
         }
         while (Holes().Count < 40)
         {
-            Place(0, Holes().Keys.Last() + 3);
+            Play.Place(0, Holes().Keys.Last() + 3);
             host.Frames(1);
         }
-        Place(0, -30.3f);
+        Play.Place(0, -30.3f);
         host.Frames(1);
         foreach (var box in Obstacles().Where(b => b))
         {
@@ -134,7 +127,7 @@ public class RoundTests
     {
         var host = Play.Start(3);
         host.Do("key Return");
-        Place(-0.4f, 0.3f);
+        Play.Place(-0.4f, 0.3f);
         host.Frames(20);
         Assert.True(Scene.Agent.IsGrounded);
 
@@ -163,7 +156,7 @@ public class RoundTests
     {
         var host = Play.Start(3);
         host.Do("key Return");
-        Place(-0.4f, 0.3f);
+        Play.Place(-0.4f, 0.3f);
         host.Frames(20);
 
         host.Do("touch right 25");
@@ -196,7 +189,7 @@ public class RoundTests
     {
         var host = Play.Start(3);
         host.Do("key Return");
-        Place(-1.6f, 2.5f);
+        Play.Place(-1.6f, 2.5f);
         host.Do("right 15");
         Assert.Equal(-1.6f, Scene.Agent.transform.position.x, 3);
     }
@@ -209,7 +202,7 @@ public class RoundTests
             .OrderBy(b => b.transform.position.x).First();
         float holeCenter = floor.transform.position.x + floor.size.x / 2 + 2 * Tile;
         host.Do("key Return");
-        Place(holeCenter, 0.3f);
+        Play.Place(holeCenter, 0.3f);
         host.Frames(150);
         float floors = (Scene.Agent.transform.position.y - Tile / 2 - 0.15f) / -1.02f;
         Assert.True(floors >= 1);
@@ -222,19 +215,19 @@ public class RoundTests
     {
         var host = Play.Start(3);
         host.Do("key Return");
-        Place(0, -0.4f);
+        Play.Place(0, -0.4f);
         host.Frames(1);
         Assert.Equal("", Scene.Gui.ScoreText.text);
 
-        Place(0, -12.34f);
+        Play.Place(0, -12.34f);
         host.Frames(1);
         Assert.Equal("SCORE\n12.3", Scene.Gui.ScoreText.text);
         Assert.Equal(22, Scene.Gui.ScoreText.fontSize);
 
-        Place(0, -45.2f);
+        Play.Place(0, -45.2f);
         host.Frames(1);
         Assert.Equal(28, Scene.Gui.ScoreText.fontSize);
-        Place(0, -300.1f);
+        Play.Place(0, -300.1f);
         host.Frames(1);
         Assert.Equal(72, Scene.Gui.ScoreText.fontSize);
     }
@@ -246,11 +239,11 @@ public class RoundTests
         var host = Play.Start(3);
         Assert.Contains("HiScoreText: HIGH SCORE/5.0", host.Status());
         host.Do("key Return");
-        Place(0, -7.2f);
+        Play.Place(0, -7.2f);
         host.Frames(2);
         int deaths = Count("DieSfx");
 
-        Place(2.6f, -7.2f);
+        Play.Place(2.6f, -7.2f);
         host.Frames(1);
         var agent = Scene.Agent;
         Assert.True(agent.IsDead);
@@ -260,7 +253,7 @@ public class RoundTests
         Assert.True(Scene.Gui.CreditsObject.activeSelf);
 
         // Dead, the score stops and the runner does not die again.
-        Place(2.6f, -9.5f);
+        Play.Place(2.6f, -9.5f);
         host.Frames(50);
         Assert.Equal("SCORE\n7.2", Scene.Gui.ScoreText.text);
         Assert.Equal(deaths + 1, Count("DieSfx"));
@@ -280,7 +273,7 @@ public class RoundTests
         SettingsMan.SaveHiScore(50);
         var host = Play.Start(3);
         host.Do("key Return");
-        Place(2.6f, -3.3f);
+        Play.Place(2.6f, -3.3f);
         host.Frames(1);
         Assert.True(Scene.Agent.IsDead);
         Assert.Equal("HIGH SCORE\n50.0", Scene.Gui.HiScoreText.text);
@@ -304,7 +297,7 @@ public class RoundTests
         var host = Play.Start(3);
         host.Do("key Return");
         var camera = Scene.MainCamera.transform;
-        Place(-1.6f, -5.2f);
+        Play.Place(-1.6f, -5.2f);
         host.Frames(100);
         Assert.Equal(Scene.Agent.transform.position.y - 0.5f, camera.position.y, 2);
         Assert.Equal(0, camera.position.x, 3);
