@@ -32,7 +32,7 @@ public class Host
 
     public void Frames(int count)
     {
-        for (int i = 0; i < count && !Application.QuitRequested; i++) PlayerLoop.RunFrame();
+        for (int i = 0; i < count; i++) PlayerLoop.RunFrame();
     }
 
     /// <summary>Runs one typed command and returns the status line.</summary>

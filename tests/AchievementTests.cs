@@ -6,6 +6,7 @@ using GameJolt.API.Core;
 using MelteDex;
 using UnityEngine;
 using Xunit;
+using static MelteDex.GameJoltAchievements;
 
 public class AchievementTests
 {
@@ -20,7 +21,7 @@ public class AchievementTests
     private static int[] Trophies(Action report) =>
         Regex.Matches(Play.Output(report), @"trophy (\d+) unlocked").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 
-    private static int[] Ids(params GameJoltAchievements.TrophieType[] types) => types.Select(t => (int)t).ToArray();
+    private static int[] Ids(params TrophieType[] types) => types.Select(t => (int)t).ToArray();
 
     [Fact]
     public void TheButtonsSignIn()
@@ -74,11 +75,11 @@ public class AchievementTests
         var manager = NewManager();
         Assert.Contains("score 123 (12.3 meters) added to table 138280", Play.Output(() => manager.ReportScore(12.34f)));
         Assert.Empty(Trophies(() => manager.ReportScore(49.99f)));
-        Assert.Equal(Ids(GameJoltAchievements.TrophieType.SlowHand), Trophies(() => manager.ReportScore(50)));
-        Assert.Equal(Ids(GameJoltAchievements.TrophieType.SlowHand, GameJoltAchievements.TrophieType.Average,
-            GameJoltAchievements.TrophieType.Talented, GameJoltAchievements.TrophieType.Master), Trophies(() => manager.ReportScore(199.9f)));
+        Assert.Equal(Ids(TrophieType.SlowHand), Trophies(() => manager.ReportScore(50)));
+        Assert.Equal(Ids(TrophieType.SlowHand, TrophieType.Average,
+            TrophieType.Talented, TrophieType.Master), Trophies(() => manager.ReportScore(199.9f)));
         Assert.Equal(6, Trophies(() => manager.ReportScore(300)).Length);
-        Assert.Contains((int)GameJoltAchievements.TrophieType.GodLike, Trophies(() => manager.ReportScore(300)));
+        Assert.Contains((int)TrophieType.GodLike, Trophies(() => manager.ReportScore(300)));
     }
 
     [Fact]
@@ -88,13 +89,13 @@ public class AchievementTests
         MonoSingleton<GameJolt.UI.Manager>.Instance.ShowSignIn();
         var manager = NewManager();
         var unlocked = Enumerable.Range(1, 100).Select(_ => Trophies(manager.ReportDeath)).ToList();
-        Assert.Equal(Ids(GameJoltAchievements.TrophieType.FirstBlood), unlocked[0]);
+        Assert.Equal(Ids(TrophieType.FirstBlood), unlocked[0]);
         Assert.Single(unlocked[8]);
-        Assert.Equal(Ids(GameJoltAchievements.TrophieType.FirstBlood, GameJoltAchievements.TrophieType.TryAgain), unlocked[9]);
+        Assert.Equal(Ids(TrophieType.FirstBlood, TrophieType.TryAgain), unlocked[9]);
         Assert.Equal(3, unlocked[19].Length);
         Assert.Equal(4, unlocked[49].Length);
         Assert.Equal(4, unlocked[98].Length);
-        Assert.Contains((int)GameJoltAchievements.TrophieType.Undead, unlocked[99]);
+        Assert.Contains((int)TrophieType.Undead, unlocked[99]);
     }
 
     [Fact]

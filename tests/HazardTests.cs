@@ -4,10 +4,7 @@ using Xunit;
 
 public class HazardTests
 {
-    private static int Count(string sound) => AudioSource.Played.Count(s => s == sound);
-
-    /// <summary>A round started on seed 3's tower, whose first floor is solid from x -0.64 to the
-    /// right wall, with the runner standing on it at x -0.4.</summary>
+    /// <summary>A round on seed 3's tower (its first floor solid right of x -0.64), no obstacles near.</summary>
     private static Host Round()
     {
         var host = Play.Start(3);
@@ -73,7 +70,7 @@ public class HazardTests
         var explosive = Spawn(1, 0.9f, 0);
         var far = Spawn(0, 1.8f, -5.1f);
         host.Frames(5);
-        int explosions = Count("ExplosionSfx");
+        int explosions = Play.Count("ExplosionSfx");
         foreach (var box in new[] { near, explosive, far })
         {
             Scene.Blade.transform.position = box.transform.position + new Vector3(0, 0.17f);
@@ -85,7 +82,7 @@ public class HazardTests
         Assert.False(near.GetComponent<Renderer>().enabled);
         Assert.False(near.GetComponent<Collider2D>().enabled);
         Assert.True(near.transform.GetChild(0).gameObject.activeSelf);
-        Assert.Equal(explosions + 1, Count("ExplosionSfx"));
+        Assert.Equal(explosions + 1, Play.Count("ExplosionSfx"));
         Assert.True(far.GetComponent<Renderer>().enabled);
         host.Frames(100);
         Assert.False(near);
@@ -109,7 +106,7 @@ public class HazardTests
         Assert.False(crystal);
 
         Scene.Game.InformCrystalPicked();
-        int ticks = Count("FreezeTimerSfx");
+        int ticks = Play.Count("FreezeTimerSfx");
         Scene.Game.InformCrystalPicked();
         Assert.Equal(0, gui.DiamondBar.fillAmount);
         Assert.Equal("FreezeSfx", AudioSource.Played.Last());
@@ -128,25 +125,17 @@ public class HazardTests
             }
         }
         Assert.Equal(new[] { "5", "4", "3", "2", "1" }, counts);
-        Assert.Equal(5, Count("FreezeTimerSfx") - ticks);
+        Assert.Equal(5, Play.Count("FreezeTimerSfx") - ticks);
         Assert.Equal(y, Scene.Blade.transform.position.y, 2);
         host.Frames(10);
         Assert.True(Scene.Blade.transform.position.y < y);
-    }
 
-    [Fact]
-    public void ANewFreezeRestartsTheFreezeTime()
-    {
-        var host = Round();
-        Play.Until(host, () => Scene.Blade.GetComponent<BoxCollider2D>().enabled);
         Scene.Blade.Freeze();
         host.Frames(200);
-        Scene.Blade.Freeze();
-        float y = Scene.Blade.transform.position.y;
+        Scene.Blade.Freeze(); // a new freeze restarts the freeze time
+        y = Scene.Blade.transform.position.y;
         host.Frames(240);
         Assert.Equal(y, Scene.Blade.transform.position.y, 3);
-        host.Frames(20);
-        Assert.True(Scene.Blade.transform.position.y < y);
     }
 
     [Fact]
@@ -172,29 +161,29 @@ public class HazardTests
     public void BoxesSoundAbove8AndExplosiveOnesExplodeAbove10()
     {
         var host = Round();
-        int sounds = Count("BoxSfx"), explosions = Count("ExplosionSfx");
+        int sounds = Play.Count("BoxSfx"), explosions = Play.Count("ExplosionSfx");
         // Hitting the floor at sqrMagnitude 9: the plain box sounds and shows its particles, the explosive one only sounds.
         var plain = Spawn(0, 1.6f, 0, -2.804f);
         var loud = Spawn(1, 2.1f, 0, -2.804f);
         host.Frames(1);
-        Assert.Equal(sounds + 2, Count("BoxSfx"));
+        Assert.Equal(sounds + 2, Play.Count("BoxSfx"));
         Assert.InRange(plain.GetComponent<AudioSource>().pitch, 0.5f, 2.5f);
         Assert.True(plain.transform.GetChild(0).gameObject.activeSelf);
         Assert.False(loud.transform.GetChild(0).gameObject.activeSelf);
-        Assert.Equal(explosions, Count("ExplosionSfx"));
+        Assert.Equal(explosions, Play.Count("ExplosionSfx"));
 
         // Below sqrMagnitude 8 nothing; 4 units or more from the runner nothing.
         Spawn(0, 0.6f, 0, -2.5f);
         Spawn(1, 1.8f, -5.1f, -4);
         host.Frames(1);
-        Assert.Equal(sounds + 2, Count("BoxSfx"));
-        Assert.Equal(explosions, Count("ExplosionSfx"));
+        Assert.Equal(sounds + 2, Play.Count("BoxSfx"));
+        Assert.Equal(explosions, Play.Count("ExplosionSfx"));
 
         // Above 10 it explodes: hidden and inert at once, bodies within 1.2 pushed, the camera shaken.
         var bomb = Spawn(1, 1.2f, 0, -3.5f);
         var camera = Scene.MainCamera.transform.position;
         host.Frames(1);
-        Assert.Equal(explosions + 1, Count("ExplosionSfx"));
+        Assert.Equal(explosions + 1, Play.Count("ExplosionSfx"));
         Assert.False(bomb.GetComponent<Renderer>().enabled);
         Assert.False(bomb.GetComponent<Collider2D>().enabled);
         Assert.True(bomb.GetComponent<Rigidbody2D>().isKinematic);

@@ -36,6 +36,8 @@ public static class Play
         Scene.Agent.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
     }
 
+    public static int Count(string sound) => System.Linq.Enumerable.Count(AudioSource.Played, s => s == sound);
+
     /// <summary>Runs frames until the condition holds, failing after the given number.</summary>
     public static void Until(Host host, Func<bool> condition, int frames = 1000)
     {

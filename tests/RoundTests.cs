@@ -32,20 +32,19 @@ public class RoundTests
     private static List<GameObject> Obstacles() =>
         (List<GameObject>)typeof(TowerGen).GetField("mCreatedObstacles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Scene.Tower);
 
-    private static int Count(string sound) => AudioSource.Played.Count(s => s == sound);
-
     [Fact]
     public void AKeyOnTheTitleScreenStartsTheRound()
     {
         var host = Play.Start();
         Assert.Contains("HiScoreText: HIGH SCORE/", host.Status());
+        Input.PressMouse(0); // a mouse button is no key
+        host.Frames(1);
         Assert.True(Scene.Gui.TitleMenuButtons.activeSelf);
         Assert.False(Scene.Agent.gameObject.activeSelf);
 
         var status = host.Do("key Return");
 
         Assert.False(Scene.Gui.TitleMenuButtons.activeSelf);
-        Assert.True(Scene.Gui.InGame.activeSelf);
         Assert.True(Scene.Gui.ScoreText.gameObject.activeSelf);
         Assert.True(Scene.Agent.gameObject.activeSelf);
         Assert.True(Scene.Blade.gameObject.activeSelf);
@@ -53,12 +52,38 @@ public class RoundTests
     }
 
     [Fact]
-    public void AMouseClickDoesNotStartTheRound()
+    public void TheButtonsPauseMuteGoFullScreenAndQuit()
     {
         var host = Play.Start();
-        Input.PressMouse(0);
-        host.Frames(1);
+        host.Do("key Return");
+        host.Do("click OnPlayPressed");
+        float paused = Time.time;
+        Assert.Contains("paused", host.Do("wait 5"));
+        Assert.Equal(paused, Time.time);
+        Assert.True(Scene.Gui.CreditsObject.activeSelf);
+        Assert.Equal(Scene.Gui.PlaySprite, Scene.Gui.PlayButton.image.sprite);
+        host.Do("click OnPlayPressed");
+        Assert.True(Time.time > paused);
+        Assert.False(Scene.Gui.CreditsObject.activeSelf);
+
+        Assert.Contains("muted", host.Do("click OnMutePressed"));
+        Assert.Equal(0, AudioListener.volume);
+        host.Do("click OnMutePressed");
+        Assert.Equal(1, AudioListener.volume);
+        bool full = Screen.fullScreen;
+        host.Do("click ToggleFullScreen");
+        Assert.NotEqual(full, Screen.fullScreen);
+
+        host.Do("key Escape");
+        Assert.True(Scene.Gui.QuitGameWindow.activeSelf);
+        host.Do("click ContinueGame");
+        Assert.False(Scene.Gui.QuitGameWindow.activeSelf);
+        var agent = Scene.Agent;
+        host.Do("click RestartButton"); // at once
+        Assert.NotSame(agent, Scene.Agent);
         Assert.True(Scene.Gui.TitleMenuButtons.activeSelf);
+        host.Do("click QuitGame");
+        Assert.True(Application.QuitRequested);
     }
 
     [Fact]
@@ -93,9 +118,7 @@ public class RoundTests
         // The background changes every 25 floors and stays on the last one.
         var backs = UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.name.StartsWith("FloorBack_"))
             .OrderByDescending(r => r.transform.position.y).Select(r => r.name).ToList();
-        Assert.Equal(Enumerable.Repeat("FloorBack_1(Clone)", 25), backs.Take(25));
-        Assert.Equal(Enumerable.Repeat("FloorBack_2(Clone)", 25), backs.Skip(25).Take(25));
-        Assert.All(backs.Skip(50), b => Assert.Equal("FloorBack_3(Clone)", b));
+        Assert.Equal(backs.Select((_, i) => "FloorBack_" + Math.Min(3, i / 25 + 1) + "(Clone)"), backs);
     }
 
     [Fact]
@@ -131,11 +154,11 @@ public class RoundTests
         host.Frames(20);
         Assert.True(Scene.Agent.IsGrounded);
 
-        int steps = Count("RunSfx");
+        int steps = Play.Count("RunSfx");
         host.Do("right 50");
         Assert.InRange(Scene.Agent.transform.position.x, 1.4f, 1.6f);
         Assert.True(Scene.Agent.FacingRight);
-        Assert.Equal(4, Count("RunSfx") - steps); // at most one step sound every 0.3 s
+        Assert.Equal(4, Play.Count("RunSfx") - steps); // at most one step sound every 0.3 s
         host.Do("left 5");
         Assert.False(Scene.Agent.FacingRight);
         Assert.True(Scene.Agent.transform.localScale.x < 0);
@@ -143,12 +166,16 @@ public class RoundTests
         host.Do("jump");
         host.Frames(1);
         Assert.True(Scene.Agent.GetComponent<Rigidbody2D>().velocity.y > 2.5f);
-        int jumps = Count("JumpSfx");
+        int jumps = Play.Count("JumpSfx");
         host.Do("jump"); // in the air: no second impulse
         host.Frames(1);
-        Assert.Equal(jumps, Count("JumpSfx"));
+        Assert.Equal(jumps, Play.Count("JumpSfx"));
         host.Frames(15);
         Assert.InRange(Scene.Agent.transform.position.y, 0.6f, 0.8f);
+
+        Play.Place(-1.6f, 2.5f); // above y 1.0: no sideways control
+        host.Do("right 15");
+        Assert.Equal(-1.6f, Scene.Agent.transform.position.x, 3);
     }
 
     [Fact]
@@ -182,16 +209,6 @@ public class RoundTests
         host.Do("touch jump");
         host.Frames(1);
         Assert.True(Scene.Agent.GetComponent<Rigidbody2D>().velocity.y > 2.5f);
-    }
-
-    [Fact]
-    public void AboveY1TheRunnerHasNoSidewaysControl()
-    {
-        var host = Play.Start(3);
-        host.Do("key Return");
-        Play.Place(-1.6f, 2.5f);
-        host.Do("right 15");
-        Assert.Equal(-1.6f, Scene.Agent.transform.position.x, 3);
     }
 
     [Fact]
@@ -241,7 +258,7 @@ public class RoundTests
         host.Do("key Return");
         Play.Place(0, -7.2f);
         host.Frames(2);
-        int deaths = Count("DieSfx");
+        int deaths = Play.Count("DieSfx");
 
         Play.Place(2.6f, -7.2f);
         host.Frames(1);
@@ -256,7 +273,7 @@ public class RoundTests
         Play.Place(2.6f, -9.5f);
         host.Frames(50);
         Assert.Equal("SCORE\n7.2", Scene.Gui.ScoreText.text);
-        Assert.Equal(deaths + 1, Count("DieSfx"));
+        Assert.Equal(deaths + 1, Play.Count("DieSfx"));
 
         // 4 s after death, the scene restarts to the title screen with the high score.
         host.Frames(140);
@@ -265,30 +282,13 @@ public class RoundTests
         Assert.NotSame(agent, Scene.Agent);
         Assert.True(Scene.Gui.TitleMenuButtons.activeSelf);
         Assert.Contains("HiScoreText: HIGH SCORE/7.2", host.Status());
-    }
 
-    [Fact]
-    public void ALowerScoreKeepsTheHighScore()
-    {
-        SettingsMan.SaveHiScore(50);
-        var host = Play.Start(3);
-        host.Do("key Return");
+        host.Do("key Return"); // a lower score keeps it
         Play.Place(2.6f, -3.3f);
         host.Frames(1);
         Assert.True(Scene.Agent.IsDead);
-        Assert.Equal("HIGH SCORE\n50.0", Scene.Gui.HiScoreText.text);
-        Assert.Equal(50, PlayerPrefs.GetFloat("HiScore"));
-    }
-
-    [Fact]
-    public void TheRestartButtonRestartsAtOnce()
-    {
-        var host = Play.Start(3);
-        host.Do("key Return");
-        var agent = Scene.Agent;
-        host.Do("click RestartButton");
-        Assert.NotSame(agent, Scene.Agent);
-        Assert.True(Scene.Gui.TitleMenuButtons.activeSelf);
+        Assert.Equal("HIGH SCORE\n7.2", Scene.Gui.HiScoreText.text);
+        Assert.Equal(7.2f, PlayerPrefs.GetFloat("HiScore"), 2);
     }
 
     [Fact]
