@@ -72,7 +72,9 @@ public class Host
                 Frames(1);
                 break;
             case "seed" when words.Length > 1 && int.TryParse(words[1], out var seed):
-                UnityEngine.Random.InitState(seed);
+                UnityEngine.Random.InitState(seed); // the tower is built in the scene's first frame
+                SceneManager.LoadScene(0);
+                Frames(1);
                 break;
             default:
                 return "unknown command: " + line;
