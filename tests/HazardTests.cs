@@ -4,18 +4,6 @@ using Xunit;
 
 public class HazardTests
 {
-    /// <summary>A round on seed 3's tower (its first floor solid right of x -0.64), no obstacles near.</summary>
-    private static Host Round()
-    {
-        var host = Play.Start(3);
-        host.Do("key Return");
-        Play.Place(-0.4f, 0.3f);
-        foreach (var box in Object.FindObjectsOfType<Box>()) Object.DestroyImmediate(box.gameObject);
-        foreach (var crystal in Object.FindObjectsOfType<Crystal>()) Object.DestroyImmediate(crystal.gameObject);
-        host.Frames(10);
-        return host;
-    }
-
     /// <summary>A woken copy of obstacle prefab i (0 box, 1 explosive box, 2 crystal).</summary>
     private static GameObject Spawn(int i, float x, float y, float vy = 0)
     {
@@ -28,7 +16,7 @@ public class HazardTests
     [Fact]
     public void TheBladeFadesInMovesDownSlowsNearTheRunnerAndKills()
     {
-        var host = Round();
+        var host = Play.Round();
         float started = Time.time - 0.2f;
         var blade = Scene.Blade;
         var sprite = blade.GetComponent<SpriteRenderer>();
@@ -65,7 +53,7 @@ public class HazardTests
     [Fact]
     public void TheBladeDestroysBoxesNearTheRunnerOnly()
     {
-        var host = Round();
+        var host = Play.Round();
         var near = Spawn(0, 1.8f, 0);
         var explosive = Spawn(1, 0.9f, 0);
         var far = Spawn(0, 1.8f, -5.1f);
@@ -93,7 +81,7 @@ public class HazardTests
     [Fact]
     public void ThreeCrystalsFreezeTheBladeWithACountdown()
     {
-        var host = Round();
+        var host = Play.Round();
         Play.Until(host, () => Scene.Blade.GetComponent<BoxCollider2D>().enabled);
         var gui = Scene.Gui;
         var crystal = Spawn(2, 0.2f, 0);
@@ -141,7 +129,7 @@ public class HazardTests
     [Fact]
     public void ACrystalCountsOnceAndNotForTheDead()
     {
-        var host = Round();
+        var host = Play.Round();
         var crystal = Spawn(2, 0.2f, 0);
         host.Frames(5);
         var hit = new Collision2D();
@@ -160,7 +148,7 @@ public class HazardTests
     [Fact]
     public void BoxesSoundAbove8AndExplosiveOnesExplodeAbove10()
     {
-        var host = Round();
+        var host = Play.Round();
         int sounds = Play.Count("BoxSfx"), explosions = Play.Count("ExplosionSfx");
         // Hitting the floor at sqrMagnitude 9: the plain box sounds and shows its particles, the explosive one only sounds.
         var plain = Spawn(0, 1.6f, 0, -2.804f);
@@ -202,7 +190,7 @@ public class HazardTests
     [Fact]
     public void TheWeatherFollowsTheDescentUntilLightning()
     {
-        var host = Round();
+        var host = Play.Round();
         var weather = Scene.Weather;
         var sky = weather.GetComponent<Camera>();
         var start = new Color(0.4f, 0.6f, 0.9f);

@@ -29,6 +29,18 @@ public static class Play
         return host;
     }
 
+    /// <summary>A round on seed 3's tower (its first floor solid right of x -0.64), no obstacles near.</summary>
+    public static Host Round()
+    {
+        var host = Start(3);
+        host.Do("key Return");
+        Place(-0.4f, 0.3f);
+        foreach (var box in UnityEngine.Object.FindObjectsOfType<Box>()) UnityEngine.Object.DestroyImmediate(box.gameObject);
+        foreach (var crystal in UnityEngine.Object.FindObjectsOfType<Crystal>()) UnityEngine.Object.DestroyImmediate(crystal.gameObject);
+        host.Frames(10);
+        return host;
+    }
+
     /// <summary>Puts the runner there, at rest.</summary>
     public static void Place(float x, float y)
     {

@@ -148,10 +148,7 @@ public class RoundTests
     [Fact]
     public void TheKeyboardMovesAndJumpsTheRunner()
     {
-        var host = Play.Start(3);
-        host.Do("key Return");
-        Play.Place(-0.4f, 0.3f);
-        host.Frames(20);
+        var host = Play.Round();
         Assert.True(Scene.Agent.IsGrounded);
 
         int steps = Play.Count("RunSfx");
@@ -181,10 +178,7 @@ public class RoundTests
     [Fact]
     public void TheOnScreenButtonsMoveAndJumpTheRunner()
     {
-        var host = Play.Start(3);
-        host.Do("key Return");
-        Play.Place(-0.4f, 0.3f);
-        host.Frames(20);
+        var host = Play.Round();
 
         host.Do("touch right 25");
         Assert.InRange(Scene.Agent.transform.position.x, 0.5f, 0.6f);
