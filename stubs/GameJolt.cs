@@ -31,10 +31,7 @@ namespace GameJolt.API.Objects
         public string PlayerName { get; set; }
     }
 
-    public class Trophy
-    {
-        public int ID { get; set; }
-    }
+    public class Trophy { }
 }
 
 namespace GameJolt.API
@@ -88,7 +85,7 @@ namespace GameJolt.API
         }
 
         public static void Get(Action<Trophy[]> callback) =>
-            callback?.Invoke(Unlocked.Select(id => new Trophy { ID = id }).ToArray());
+            callback?.Invoke(Unlocked.Select(id => new Trophy()).ToArray());
     }
 }
 

@@ -7,9 +7,7 @@ namespace GoogleMobileAds.Api
 {
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize { Width = 320, Height = 50 };
-        public int Width { get; private set; }
-        public int Height { get; private set; }
+        public static readonly AdSize Banner = new AdSize();
     }
 
     public class AdRequest
@@ -24,10 +22,7 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     /// <summary>A banner shows itself once its ad is loaded.</summary>
     public class BannerView

@@ -261,7 +261,7 @@ namespace UnityEngine
 
     public enum Space { World, Self }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum KeyCode { None, Return, Escape, Space, LeftArrow, RightArrow, UpArrow, DownArrow }
+    public enum KeyCode { None, Return, Escape, Space, LeftArrow, RightArrow }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class RangeAttribute : Attribute

@@ -53,7 +53,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const float Gravity = -9.81f;
+        private const float Gravity = -9.81f;
         private const float Touch = 0.002f;
         private static HashSet<(Collider2D, Collider2D)> sTouching = new HashSet<(Collider2D, Collider2D)>();
 

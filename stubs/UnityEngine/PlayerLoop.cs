@@ -26,8 +26,7 @@ namespace UnityEngine
         internal static int? PendingScene;
         private static bool sInFrame;
 
-        /// <summary>Frames run so far.</summary>
-        public static int FrameCount { get; private set; }
+        private static int FrameCount;
 
         internal static MethodInfo Find(Type type, string name, int args)
         {
