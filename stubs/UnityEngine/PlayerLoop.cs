@@ -51,13 +51,12 @@ namespace UnityEngine
         internal static void Wake(Component c)
         {
             if (Building > 0) return;
+            c.OnActivated();
             if (!c.awoken)
             {
                 c.awoken = true;
-                c.OnActivated();
                 if (c is MonoBehaviour a) Call(a, "Awake");
             }
-            else c.OnActivated();
             if (c is MonoBehaviour mb && mb.enabled && !mb.enableSent && mb.gameObject.activeInHierarchy && !mb.destroyed)
             {
                 mb.enableSent = true;
@@ -109,7 +108,7 @@ namespace UnityEngine
 
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body)
         {
-            var r = new Routine { Owner = owner, Body = body, Frame = FrameCount };
+            var r = new Routine { Owner = owner, Body = body };
             if (Step(r)) sRoutines.Add(r);
         }
 
@@ -134,6 +133,9 @@ namespace UnityEngine
             finally { Building--; }
             foreach (var go in GameObject.All.Where(g => g.transform.parent == null && !before.Contains(g)).ToList()) Activate(go);
         }
+
+        /// <summary>Whether a time is reached, allowing for the float steps that led to it.</summary>
+        private static bool Reached(double due) => due <= Time.Now + 1e-6;
 
         private static IEnumerable<MonoBehaviour> Running() =>
             GameObject.All.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>().ToList())
@@ -173,7 +175,7 @@ namespace UnityEngine
                 Call(mb, "Update");
                 if (PendingScene != null) return;
             }
-            foreach (var inv in Invokes.Where(i => i.Due <= Time.Now + 1e-6).ToList())
+            foreach (var inv in Invokes.Where(i => Reached(i.Due)).ToList())
             {
                 Invokes.Remove(inv);
                 if (!inv.Target.destroyed) Call(inv.Target, inv.Method);
@@ -182,11 +184,11 @@ namespace UnityEngine
             foreach (var r in sRoutines.ToList())
             {
                 if (r.Owner.destroyed || !r.Owner.gameObject.activeInHierarchy) { sRoutines.Remove(r); continue; }
-                if (r.Frame == FrameCount || r.Due > Time.Now + 1e-6) continue;
+                if (r.Frame == FrameCount || !Reached(r.Due)) continue;
                 if (!Step(r)) sRoutines.Remove(r);
                 if (PendingScene != null) return;
             }
-            foreach (var d in sDestroys.Where(d => d.Due <= Time.Now + 1e-6).ToList())
+            foreach (var d in sDestroys.Where(d => Reached(d.Due)).ToList())
             {
                 sDestroys.Remove(d);
                 DestroyNow(d.Target);
