@@ -262,6 +262,7 @@ public class RoundTests
         Assert.Equal("HIGH SCORE\n7.2", Scene.Gui.HiScoreText.text);
         Assert.Equal(7.2f, PlayerPrefs.GetFloat("HiScore"), 2);
         Assert.True(Scene.Gui.CreditsObject.activeSelf);
+        Assert.True(Scene.Gui.TapToRestartButton.activeSelf);
 
         // Dead, the score stops and the runner does not die again.
         Play.Place(2.6f, -9.5f);

@@ -96,6 +96,7 @@ public class GameManager : MonoBehaviour {
         // The scene reloads after 4 seconds.
         this.Invoke("ProceedToRestart", 4);
         GuiMan.ShowCredits(true);
+        ShowRestartText();
     }
 
     public void PlayPause(bool play) {
