@@ -73,8 +73,7 @@ public class Host
                 break;
             case "seed" when words.Length > 1 && int.TryParse(words[1], out var seed):
                 UnityEngine.Random.InitState(seed); // the tower is built in the scene's first frame
-                SceneManager.LoadScene(0);
-                Frames(1);
+                Start();
                 break;
             default:
                 return "unknown command: " + line;
