@@ -112,7 +112,7 @@ namespace PelsaNia
             if (result != null && result.Length > 0)
             {
                 // sort by depth
-                Array.Sort(result, (x, y) => x.depth - y.depth < 0 ? -1 : 1);
+                Array.Sort(result, (x, y) => x.depth.CompareTo(y.depth));
                 // After the sort, the lowest depth wins.
                 mTargetCamera = result[0];
                 Debug.Log("DebugObject Camera selected: " + mTargetCamera.name);
