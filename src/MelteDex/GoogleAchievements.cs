@@ -51,34 +51,34 @@ namespace MelteDex
 			{
 			case AchievementType.FirstBlood:
 				// Progress 100 marks the achievement as fully completed.
-				UnityEngine.Social.ReportProgress("ACHIEVEMENT_ID_FIRST_BLOOD",100,null);
+				UnityEngine.Social.ReportProgress(GoogleplayConstants.achievement_first_blood,100,null);
 				break;
 			case AchievementType.TryAgain:
-				UnityEngine.Social.ReportProgress("ACHIEVEMENT_ID_TRY_AGAIN",100,null);
+				UnityEngine.Social.ReportProgress(GoogleplayConstants.achievement_try_again,100,null);
 				break;
 			case AchievementType.SlowHand:
-				UnityEngine.Social.ReportProgress("ACHIEVEMENT_ID_SLOW_HAND",100,null);
+				UnityEngine.Social.ReportProgress(GoogleplayConstants.achievement_slow_hand,100,null);
 				break;
 			case AchievementType.Average:
-				UnityEngine.Social.ReportProgress("ACHIEVEMENT_ID_AVERAGE",100,null);
+				UnityEngine.Social.ReportProgress(GoogleplayConstants.achievement_average,100,null);
 				break;
 			case AchievementType.Stubborn:
-				UnityEngine.Social.ReportProgress("ACHIEVEMENT_ID_STUBBORN",100,null);
+				UnityEngine.Social.ReportProgress(GoogleplayConstants.achievement_stubborn,100,null);
 				break;
 			case AchievementType.Talented:
-				UnityEngine.Social.ReportProgress("ACHIEVEMENT_ID_TALENTED",100,null);
+				UnityEngine.Social.ReportProgress(GoogleplayConstants.achievement_talented,100,null);
 				break;
 			case AchievementType.ToughWarrior:
-				UnityEngine.Social.ReportProgress("ACHIEVEMENT_ID_TOUGH_WARRIOR",100,null);
+				UnityEngine.Social.ReportProgress(GoogleplayConstants.achievement_tough_warrior,100,null);
 				break;
 			case AchievementType.Master:
-				UnityEngine.Social.ReportProgress("ACHIEVEMENT_ID_MASTER",100,null);
+				UnityEngine.Social.ReportProgress(GoogleplayConstants.achievement_master,100,null);
 				break;
 			case AchievementType.Undead:
-				UnityEngine.Social.ReportProgress("ACHIEVEMENT_ID_UNDEAD",100,null);
+				UnityEngine.Social.ReportProgress(GoogleplayConstants.achievement_undead,100,null);
 				break;
 			case AchievementType.Flash:
-				UnityEngine.Social.ReportProgress("ACHIEVEMENT_ID_FLASH",100,null);
+				UnityEngine.Social.ReportProgress(GoogleplayConstants.achievement_flash,100,null);
 				break;
 			case AchievementType.GodLike:
 				UnityEngine.Social.ReportProgress(GoogleplayConstants.achievement_god_speed,100,null);
