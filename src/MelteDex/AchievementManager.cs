@@ -77,32 +77,32 @@ namespace MelteDex
 		/// </summary>
 		private void CheckScoreAchievement(int score)
 		{
-			if (score >= 500)
+			if (score >= (int)ScoreLimits.SlowHand)
 			{
 				mAchievement.GiveAchievement(AchievementType.SlowHand);
 			}
 			
-			if (score >= 750)
+			if (score >= (int)ScoreLimits.Average)
 			{
 				mAchievement.GiveAchievement(AchievementType.Average);
 			}
 			
-			if (score >= 1000)
+			if (score >= (int)ScoreLimits.Talented)
 			{
 				mAchievement.GiveAchievement(AchievementType.Talented);
 			}
 			
-			if (score >= 1500)
+			if (score >= (int)ScoreLimits.Master)
 			{
 				mAchievement.GiveAchievement(AchievementType.Master);
 			}
 			
-			if (score >= 2000)
+			if (score >= (int)ScoreLimits.Flash)
 			{
 				mAchievement.GiveAchievement(AchievementType.Flash);
 			}
 			
-			if (score >= 3000)
+			if (score >= (int)ScoreLimits.GodLike)
 			{
 				mAchievement.GiveAchievement(AchievementType.GodLike);
 			}
@@ -113,27 +113,27 @@ namespace MelteDex
 		/// </summary>
 		private void CheckDeathAchievement(int deathCount)
 		{
-			if (deathCount >= 1)
+			if (deathCount >= (int)DeathLimits.FirstBlood)
 			{
 				mAchievement.GiveAchievement(AchievementType.FirstBlood);
 			}
 			
-			if (deathCount >= 10)
+			if (deathCount >= (int)DeathLimits.TryAgain)
 			{
 				mAchievement.GiveAchievement(AchievementType.TryAgain);
 			}
 			
-			if (deathCount >= 20)
+			if (deathCount >= (int)DeathLimits.Stubborn)
 			{
 				mAchievement.GiveAchievement(AchievementType.Stubborn);
 			}
 			
-			if (deathCount >= 50)
+			if (deathCount >= (int)DeathLimits.ToughWarrior)
 			{
 				mAchievement.GiveAchievement(AchievementType.ToughWarrior);
 			}
 			
-			if (deathCount >= 100)
+			if (deathCount >= (int)DeathLimits.Undead)
 			{
 				mAchievement.GiveAchievement(AchievementType.Undead);
 			}
