@@ -173,7 +173,7 @@ public class GuiManager : MonoBehaviour {
 
     public void UpdateDiamond(int diamond, int maxDiamond) {
         // With maxDiamond at zero the float division gives infinity or NaN.
-        DiamondBar.fillAmount = (float)diamond / (float)maxDiamond;
+        DiamondBar.fillAmount = (float)diamond / maxDiamond;
     }
 
     public void ShowFreeze() {

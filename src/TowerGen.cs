@@ -185,7 +185,7 @@ public class TowerGen : MonoBehaviour
             #endregion
 
             Vector3 boxerPos = new Vector3(obstacleXPos, mCurrentFloor.y);
-            mCreatedObstacles.Add(Instantiate(Obstacles[boxRandom], boxerPos, Quaternion.identity) as GameObject);
+            mCreatedObstacles.Add(Instantiate(Obstacles[boxRandom], boxerPos, Quaternion.identity));
 
             // Floors are 1.02 units apart.
             mCurrentFloor += Vector3.down * 1.02f;
