@@ -52,7 +52,6 @@ namespace MelteDex
 			mTrophieDict.Add(AchievementType.GodLike, TrophieType.GodLike);
 		}
 		
-		static System.Action<bool> dp;
 		public void SignIn()
 		{
 			// The result is ignored; the other calls check CurrentUser themselves.
