@@ -15,7 +15,7 @@ public class Giotin : MonoBehaviour {
 
     private bool mStarted;
     private bool mFadeIn;
-    private SpriteRenderer mGiotionSpriteRen;
+    private SpriteRenderer mGiotinSpriteRen;
     private float mAlpha;
     private BoxCollider2D mBoxCollider;
     private AudioSource mAudioSource;
@@ -23,8 +23,8 @@ public class Giotin : MonoBehaviour {
 
 	void Awake () {
         mBoxCollider = GetComponent<BoxCollider2D>();
-        mGiotionSpriteRen = GetComponent<SpriteRenderer>();
-        mGiotionSpriteRen.color = new Color(1,1,1, mAlpha);
+        mGiotinSpriteRen = GetComponent<SpriteRenderer>();
+        mGiotinSpriteRen.color = new Color(1,1,1, mAlpha);
         mAudioSource = GetComponent<AudioSource>();
 	}
 
@@ -39,7 +39,7 @@ public class Giotin : MonoBehaviour {
 
         if (mFadeIn) { //fade in animation
             mAlpha += FadeInSpeed * Time.deltaTime;
-            mGiotionSpriteRen.color = new Color(1, 1, 1, mAlpha);
+            mGiotinSpriteRen.color = new Color(1, 1, 1, mAlpha);
 
             // Fade ends once alpha passes 1, e.g. FadeInSpeed 1 takes about one second.
             if (mAlpha > 1.0f) {

@@ -45,8 +45,8 @@ public class TowerGen : MonoBehaviour
         {
             // Floor prefabs must be named with a tile count after the first underscore; a
             // non-number throws here, and a repeated count throws on Add.
-            int holes = Convert.ToInt32(floor.name.Split('_')[1]);
-            mFloorMap.Add(holes, floor);
+            int tileCount = Convert.ToInt32(floor.name.Split('_')[1]);
+            mFloorMap.Add(tileCount, floor);
         }
 
 
@@ -76,8 +76,8 @@ public class TowerGen : MonoBehaviour
     void TowerGeneratorUpdate()
     {
         // Vertical distance from the agent to the next floor to be built.
-        float agentPos = Mathf.Abs(Agent.position.y - mCurrentFloor.y);
-        if (agentPos < TowerGrowSize)
+        float agentDist = Mathf.Abs(Agent.position.y - mCurrentFloor.y);
+        if (agentDist < TowerGrowSize)
         {
             // Each growth narrows the hole by one tile, down to 4, and the batch shrinks with it:
             // from 10, the next batch is 9 floors with 9-tile holes, 9.18 units deep.
