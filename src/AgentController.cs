@@ -90,7 +90,6 @@ public class AgentController : MonoBehaviour {
 
         // Leaving the band from -2.5 to 2.5 on x kills the player.
         DeadzoneCheck();
-        return;
 	}
 
     void FixedUpdate() {
